@@ -45,9 +45,9 @@ namespace Gateway
         private void InicializaServer()
         {
             Set_Appserver(g_valueA,g_valueB);
-            // Only a result of 1 is treated as a failed login. ProgramLogin returns 0 when it
-            // catches a communication failure or timeout, so a login that still cannot reach the
-            // server gets past this check, and the retry that follows fails on its own.
+            // A result of 1 is a failed login. ProgramLogin also returns 1 when it catches a
+            // communication failure or timeout, so a login that still cannot reach the server
+            // ends here with a COM error carrying that text.
             if (this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
@@ -59,7 +59,12 @@ namespace Gateway
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Each call builds a new channel and replaces the old one without closing it.
+            // Each call builds a new channel. The old one is aborted, as it may be faulted or
+            // point at a server that is gone.
+            if (com != null)
+            {
+                ((IClientChannel)com).Abort();
+            }
             com = new ServiceWrapper<IAppServiceWcf>(valueA, valueB).Channel;
         }
 
@@ -364,17 +369,17 @@ namespace Gateway
             }
             catch (CommunicationException e)
             {
-                // On a lost connection this returns 0 and puts the error text in p_txtError rather
-                // than throwing. Callers have to check that text, not only the return value.
+                // On a lost connection this returns 1, as a failed login does, and puts the error
+                // text in p_txtError rather than throwing.
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }            
             catch (Exception ex)
             {
@@ -608,7 +613,7 @@ namespace Gateway
 
         /// <summary>
         /// A faulted channel must be aborted, because Close on a faulted channel throws. Only the
-        /// current channel is released. Channels replaced by Set_Appserver are not closed here.
+        /// current channel is released. Channels replaced by Set_Appserver are aborted there.
         /// </summary>
         public void Dispose()
         {

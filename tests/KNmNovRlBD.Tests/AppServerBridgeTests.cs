@@ -159,7 +159,7 @@ namespace KNmNovRlBD.Tests
             Assert.Contains("El tiempo de inactividad", ex.Message);
             bridge = LogIn();
             server.Restart();
-            Assert.Equal(0, bridge.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out text));
+            Assert.Equal(1, bridge.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out text));
             Assert.NotEmpty(text);
             param = "";
             Assert.Single((object[])LogIn().AS_GetRecords("perdida", -1, out recsOut, 0, "", ref param, ref ownerData));
