@@ -30,7 +30,7 @@ namespace Gateway
         /// Kept so InicializaServer can rebuild the channel with the same arguments after a
         /// connection failure.
         /// </summary>
-        string g_valueA, g_valueB;
+        string g_host, g_port;
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
 
@@ -44,7 +44,7 @@ namespace Gateway
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA,g_valueB);
+            Set_Appserver(g_host,g_port);
             // A result of 1 is a failed login. ProgramLogin also returns 1 when it catches a
             // communication failure or timeout, so a login that still cannot reach the server
             // ends here with a COM error carrying that text.
@@ -55,17 +55,17 @@ namespace Gateway
         }
 
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // Each call builds a new channel. The old one is aborted, as it may be faulted or
             // point at a server that is gone.
             if (com != null)
             {
                 ((IClientChannel)com).Abort();
             }
-            com = new ServiceWrapper<IAppServiceWcf>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IAppServiceWcf>(host, port).Channel;
         }
 
         void OnChannelFaulted(object sender, EventArgs e)
