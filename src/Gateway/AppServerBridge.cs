@@ -203,7 +203,7 @@ namespace Gateway
 
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            object[] AS_DataRequest;
+            object[] paramAS_DataRequest;
 
             //26-01-2008 correccion de bug para recibir cualquier tipo de datos en forma generica
             if (!(Data is System.DBNull))
@@ -211,18 +211,18 @@ namespace Gateway
                 // Any value that is neither DBNull nor object[] makes this cast throw. That
                 // happens before the try, so the exception reaches the caller without being
                 // wrapped.
-                AS_DataRequest = (object[])Data;
+                paramAS_DataRequest = (object[])Data;
             }
             else
             {
-                AS_DataRequest = new object[1];
-                AS_DataRequest[0] = "";
+                paramAS_DataRequest = new object[1];
+                paramAS_DataRequest[0] = "";
             }
             //fin de correccion
 
             try
             {
-                return com.AS_DataRequest(ProviderName, AS_DataRequest);
+                return com.AS_DataRequest(ProviderName, paramAS_DataRequest);
             }
             catch (FaultException ex)
             {
@@ -231,7 +231,7 @@ namespace Gateway
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_DataRequest(ProviderName, AS_DataRequest);
+                return com.AS_DataRequest(ProviderName, paramAS_DataRequest);
             }
             catch (TimeoutException e)
             {
