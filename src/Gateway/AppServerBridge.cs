@@ -31,7 +31,7 @@ namespace Gateway
         /// connection failure.
         /// </summary>
         string g_host, g_port;
-        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string InactivityMessage = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
 
         public AppServerBridge()
@@ -236,7 +236,7 @@ namespace Gateway
             catch (TimeoutException e)
             {
                 // A timeout here does not retry. It reports the fixed inactivity message instead.
-                throw new COMException(e.GetType().FullName + Message);
+                throw new COMException(e.GetType().FullName + InactivityMessage);
             }            
             catch (Exception ex)
             {
@@ -261,7 +261,7 @@ namespace Gateway
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message);
+                throw new COMException(e.GetType().FullName + InactivityMessage);
             }            
             catch (Exception ex)
             {
@@ -287,7 +287,7 @@ namespace Gateway
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message);
+                throw new COMException(e.GetType().FullName + InactivityMessage);
             }            
             catch (Exception ex)
             {
@@ -312,7 +312,7 @@ namespace Gateway
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message);
+                throw new COMException(e.GetType().FullName + InactivityMessage);
             }            
             catch (Exception ex)
             {
@@ -338,7 +338,7 @@ namespace Gateway
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message);
+                throw new COMException(e.GetType().FullName + InactivityMessage);
             }            
             catch (Exception ex)
             {
@@ -418,11 +418,11 @@ namespace Gateway
             {
                 // Generic does not reconnect on a lost connection. It reports the inactivity
                 // message.
-                throw new COMException(e.GetType().FullName + Message);
+                throw new COMException(e.GetType().FullName + InactivityMessage);
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message);
+                throw new COMException(e.GetType().FullName + InactivityMessage);
             }            
             catch (Exception ex)
             {
@@ -447,11 +447,11 @@ namespace Gateway
             {
                 // The type name and the message are separated by two spaces in this region, unlike
                 // the data methods above.
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }            
             catch (Exception ex)
             {
@@ -472,11 +472,11 @@ namespace Gateway
             }
             catch (CommunicationException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }             
             catch (Exception ex)
             {
@@ -500,11 +500,11 @@ namespace Gateway
             }
             catch (CommunicationException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }             
             catch (Exception ex)
             {
@@ -527,11 +527,11 @@ namespace Gateway
             }
             catch (CommunicationException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }             
             catch (Exception ex)
             {
@@ -553,11 +553,11 @@ namespace Gateway
             }
             catch (CommunicationException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }
             catch (TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }             
             catch (Exception ex)
             {
