@@ -357,9 +357,8 @@ namespace Gateway
                 // The input is saved before the call so InicializaServer can replay this login
                 // after a reconnect.
                 g_data_in = p_data_in;
-                object[] datain=(object[])p_data_in;
                 object[] dataout;
-                int returnvalue = com.ProgramLogin(datain,out  dataout,out p_txtError);  
+                int returnvalue = com.ProgramLogin((object[])p_data_in,out  dataout,out p_txtError);  
                 p_data_out = dataout;
                 return returnvalue;
             }
@@ -489,9 +488,8 @@ namespace Gateway
         { 
             try
             {
-                object[] pDataPrograma = (object[])pArrPrograma;
                 object[] pDataOut;
-                com.BuscarPathProgramaArreglo(pDataPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOut);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOut);
                 pDataOUT = pDataOut;
             }
             catch (FaultException ex)
@@ -517,9 +515,7 @@ namespace Gateway
         { 
             try
             {
-                object[] pDatain = (object[])pDataIN;
-                int returnvalue = com.GenerarRMT(pDatain);
-                return returnvalue;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -544,8 +540,7 @@ namespace Gateway
         { 
             try
             {
-                object[] pDatain = (object[])pDataIN;
-                com.AsignaEmpresa(pDatain);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -568,14 +563,12 @@ namespace Gateway
 
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         { 
-            object[] pDatain;
             object[] pDataout;
             int returnvalue;
             
             try
             {
-                pDatain = (object[])pDataIN;
-                returnvalue = com.EjecutarSQL(pDatain, out pDataout, out pStError);
+                returnvalue = com.EjecutarSQL((object[])pDataIN, out pDataout, out pStError);
                 pDataOUT = pDataout;
                 return returnvalue;
             }
@@ -586,10 +579,7 @@ namespace Gateway
             catch (CommunicationException)
             {
                 InicializaServer();
-                // The input is cast again for the retry because the earlier cast happened inside
-                // the try.
-                pDatain = (object[])pDataIN;
-                returnvalue = com.EjecutarSQL(pDatain, out pDataout, out pStError);
+                returnvalue = com.EjecutarSQL((object[])pDataIN, out pDataout, out pStError);
                 pDataOUT = pDataout;
                 return returnvalue;
 
@@ -597,8 +587,7 @@ namespace Gateway
             catch (TimeoutException)
             {
                 InicializaServer();
-                pDatain = (object[])pDataIN;
-                returnvalue = com.EjecutarSQL(pDatain, out pDataout, out pStError);
+                returnvalue = com.EjecutarSQL((object[])pDataIN, out pDataout, out pStError);
                 pDataOUT = pDataout;
                 return returnvalue;
             }            
